@@ -13,6 +13,7 @@ namespace BlazorParameter.AspNet.Extents
 
             // Register service
             services.AddScoped<IParameterBackService, ParameterBackService>();
+            services.AddScoped<IParameterDocumentService, ParameterDocumentService>();
             return services;
         }
     }
